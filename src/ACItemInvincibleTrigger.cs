@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ACItemInvincibleTrigger : ACItemTrigger 
+{
+	public float invincibleTimer;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ACRagdollTrigger : MonoBehaviour 
+{
+	public bool IsTrigger = true;
+	public float MinSpeed = 45;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ACStuntTrigger : MonoBehaviour 
+{
+	public void Start()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ACTunnelAudioTrigger : MonoBehaviour 
+{
+	public bool IsTrigger = true;
+}
