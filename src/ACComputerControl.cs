@@ -129,9 +129,10 @@ public class ACComputerControl : MonoBehaviour {
 				{
 					currentWaypoint++;		
 					trackCheckpoint = curWay;
+					passedWaypoints[lap-1].Add(curWay);
 					
-					// Crossing a multiple of the waypoint count starts a new lap. The passed index
-					// is then stored in the new lap's list.
+					// Crossing a multiple of the waypoint count starts a new lap, after the passed
+					// index is stored in the list of the lap it ends.
 					if(currentWaypoint >= waypoints.Count*lap)
 					{
 						lap++;
@@ -140,8 +141,6 @@ public class ACComputerControl : MonoBehaviour {
 							passedWaypoints.Add(new List<int>());
 						}
 					}					
-					
-					passedWaypoints[lap-1].Add(curWay);
 				}
 				else if(!doLaps && currentWaypoint+1 >= waypoints.Count)
 				{
@@ -283,7 +282,7 @@ public class ACComputerControl : MonoBehaviour {
 			return;
 		}
 
-		VehicleControl playerControl = playerObject.GetComponent<VehicleControl>();
+		TempCar playerControl = playerObject.GetComponent<TempCar>();
 		
 		// A crashed car coasts on physics, releases its attack slot beside the player and skips
 		// all steering.
@@ -724,9 +723,9 @@ public class ACComputerControl : MonoBehaviour {
 		if(waypoints.Count > 0)
 		{
 			int waySize = waypoints.Count;
-			// Compares the raw index, which keeps rising across laps, against the waypoint count
-			// of a single lap.
-			isValid = currentWaypoint > -1 && currentWaypoint < waySize;	
+			// The index within the current lap, as currentWaypoint keeps rising across laps.
+			int curWay = currentWaypoint - waySize*(lap-1);
+			isValid = curWay > -1 && curWay < waySize;	
 		}
 		
 		return isValid;

@@ -80,10 +80,9 @@ public class ACInput : MonoBehaviour {
        if(brake) {
          nextVert -= 1f;
        }
-       // When the target changes the ease restarts, with lastVert set to the new target, so
-       // SmoothStep runs between two equal values.
+       // When the target changes the ease restarts from the value the throttle had.
        if(nextVert != prevVert) {
-         lastVert = nextVert;
+         lastVert = vert;
          vertStep = 0f;
        }
        

@@ -28,8 +28,8 @@ public class LevelManager : MonoBehaviour {
 
 	public static void SelectNextLevel(int selectedLevel, GameObject currentScreen) {
 		selectedLevel++;
-		// Wraps to level 1 once the level exceeds Length - 1.
-		if (selectedLevel > levelManager.levelScreens.Length - 1) {
+		// Wraps to level 1 after the last level.
+		if (selectedLevel > levelManager.levelScreens.Length) {
 			selectedLevel = 1;
 		}
 		SelectLevel(selectedLevel, currentScreen);

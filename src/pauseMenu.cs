@@ -231,13 +231,14 @@ public class pauseMenu : MonoBehaviour
 			}
 		}
 		
-		// End screens force display off so the pause overlay cannot reopen over them.
-		if (displayRaceOver) {
+		// End screens force display off so the pause overlay cannot reopen over them. Once a level
+		// is loading they stop forcing timeScale to 0, which would carry over into the menu.
+		if (displayRaceOver && !isLoadingLevel) {
 			display = false;
 			raceOver();
 		}
 		
-		if( m_bDisplayGameOver ) {
+		if( m_bDisplayGameOver && !isLoadingLevel ) {
 			display = false;
 			GameOver();
 		}

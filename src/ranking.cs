@@ -311,6 +311,7 @@ public class ranking : MonoBehaviour
 				//player hit their next waypoint
 				m_iCheckpoints++;
 				trackCheckpoint = nextWaypoint;
+				passedWaypoints[m_iLap - 1].Add(nextWaypoint);
 				// The lap advances on the last waypoint, e.g. the 10th of 10 makes 10 >= 10*1, so
 				// lap 2 starts.
 				if(m_iCheckpoints >= m_Waypoints.Count * m_iLap)
@@ -331,8 +332,6 @@ public class ranking : MonoBehaviour
 						gameOverlay.ShowCheckpointEffect();
 					}
 				}
-				
-				passedWaypoints[m_iLap - 1].Add(nextWaypoint);
 			}
 		}
 	}

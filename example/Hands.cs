@@ -1,0 +1,91 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// What Unity, NGUI's event camera and the player's hands do around the scripts: run frames,
+/// click NGUI buttons, touch the on-screen buttons, and move the player's bike.
+/// </summary>
+public static class Hands
+{
+	public const float FrameTime = 1f / 30f;
+	// The bike's speed in m/s; 0 leaves it where it is.
+	public static float rideSpeed;
+
+	/// <summary>
+	/// A fresh device: no saved progress, the menu loaded.
+	/// </summary>
+	public static void StartGame() {
+		Host.Reset();
+		rideSpeed = 26f;
+		Scenes.Register();
+		Host.Load(0);
+	}
+
+	public static void Run(float seconds) {
+		for( float t = 0f; t < seconds - 0.0001f; t += FrameTime ) {
+			Frame();
+		}
+	}
+
+	public static void Frame() {
+		Ride();
+		Host.Frame(FrameTime);
+	}
+
+	/// <summary>
+	/// NGUI's click: press, release, then OnClick.
+	/// </summary>
+	public static void Click(GameObject button) {
+		button.SendMessage("OnPress", true);
+		button.SendMessage("OnPress", false);
+		button.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// A finger on an on-screen button for one frame, lifted over it on the next.
+	/// </summary>
+	public static void Tap(ACInputButton button) {
+		Hold(button, true);
+		Frame();
+		Hold(button, false);
+		Frame();
+	}
+
+	public static void Hold(ACInputButton button, bool held) {
+		Transform cam = button.transform;
+		while( cam.GetComponent<Camera>() == null ) {
+			cam = cam.parent;
+		}
+		Vector3 local = cam.InverseTransformPoint(button.transform.position);
+		Host.SetMouse(new Vector3(local.x + Screen.width / 2f, local.y + Screen.height / 2f, 0f), held);
+	}
+
+	/// <summary>
+	/// Any object of the scene by name, active or not.
+	/// </summary>
+	public static GameObject Find(string name) {
+		return Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.root)
+			.SelectMany(root => root.gameObject.GetComponentsInChildren<Transform>(true))
+			.Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+	}
+
+	/// <summary>
+	/// Physics and the rider's hands: the bike heads for its next waypoint at rideSpeed, and waits
+	/// while the race counts down or the rider is down.
+	/// </summary>
+	public static void Ride() {
+		GameObject bike = GameObject.FindWithTag("player");
+		if( bike == null || rideSpeed <= 0f ) {
+			return;
+		}
+		ranking rank = GameObject.FindWithTag("level control").GetComponent<ranking>();
+		Transform waypoints = GameObject.FindWithTag("Waypoints").transform;
+		Vector3 toNext = waypoints.GetChild(rank.GetCheckpoints() % waypoints.childCount).position - bike.transform.position;
+		toNext.y = 0f;
+		bool riding = !rank.IsDoingCountdown() && !rank.isRagdolling;
+		bike.GetComponent<Rigidbody>().velocity = riding ? toNext.normalized * rideSpeed : Vector3.zero;
+		if( riding ) {
+			bike.transform.rotation = Quaternion.LookRotation(toNext);
+		}
+	}
+}
