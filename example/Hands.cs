@@ -71,19 +71,31 @@ public static class Hands
 
 	/// <summary>
 	/// Physics and the rider's hands: the bike heads for its next waypoint at rideSpeed, and waits
-	/// while the race counts down or the rider is down.
+	/// while the race counts down, the rider is down or rideSpeed is 0.
 	/// </summary>
 	public static void Ride() {
 		GameObject bike = GameObject.FindWithTag("player");
-		if( bike == null || rideSpeed <= 0f ) {
+		if( bike == null ) {
 			return;
 		}
 		ranking rank = GameObject.FindWithTag("level control").GetComponent<ranking>();
 		Transform waypoints = GameObject.FindWithTag("Waypoints").transform;
 		Vector3 toNext = waypoints.GetChild(rank.GetCheckpoints() % waypoints.childCount).position - bike.transform.position;
 		toNext.y = 0f;
-		bool riding = !rank.IsDoingCountdown() && !rank.isRagdolling;
-		bike.GetComponent<Rigidbody>().velocity = riding ? toNext.normalized * rideSpeed : Vector3.zero;
+		bool riding = !rank.IsDoingCountdown() && !rank.isRagdolling && rideSpeed > 0f;
+		Vector3 velocity = riding ? toNext.normalized * rideSpeed : Vector3.zero;
+		// Gravity: a bike above the ground falls to it and lands on its wheels.
+		RaycastHit ground;
+		if( Physics.Raycast(bike.transform.position, -Vector3.up, out ground, 1000f, ~0) ) {
+			float height = ground.distance - 0.5f;
+			if( height < 0.05f ) {
+				bike.transform.position -= new Vector3(0f, height, 0f);
+			}
+			else {
+				velocity.y = -Mathf.Min(height / FrameTime, 10f);
+			}
+		}
+		bike.GetComponent<Rigidbody>().velocity = velocity;
 		if( riding ) {
 			bike.transform.rotation = Quaternion.LookRotation(toNext);
 		}

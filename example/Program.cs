@@ -21,7 +21,7 @@ public static class Program
 
 		Console.WriteLine("== " + Application.loadedLevelName);
 		Hands.Run(0.1f);
-		Console.WriteLine("Popup: " + Text("Tutorial Popup", "Title"));
+		Console.WriteLine("Popup: " + Text("Tutorial Title"));
 		Hands.Click(Hands.Find("Close Button"));
 		PrintScreen();
 		Hands.Click(Hands.Find("Right Button"));
@@ -75,14 +75,10 @@ public static class Program
 	static void PrintScreen() {
 		GameObject panel = Hands.Find("Pause Panel");
 		string buttons = string.Join(" | ", panel.GetComponentsInChildren<PauseMenuButton>().Select(b => b.label.text));
-		Console.WriteLine("Screen: " + Text("Pause Panel", "Title") + " " + Text("Pause Panel", "Figures").Replace("\n", ", ") + " [" + buttons + "]");
+		Console.WriteLine("Screen: " + Text("Pause Title") + " " + Text("Pause Figures") + " [" + buttons + "]");
 	}
 
 	static string Text(string name) {
 		return Hands.Find(name).GetComponent<UILabel>().text.Replace("\n", " ");
-	}
-
-	static string Text(string parent, string name) {
-		return Hands.Find(parent).GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text;
 	}
 }

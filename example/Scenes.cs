@@ -139,16 +139,16 @@ public static class Scenes
 
 		GameObject panel = Make("Pause Panel", hud.transform, new Vector3(0, 0, -1));
 		PauseButtons pause = overlay.pauseButtons = panel.AddComponent<PauseButtons>();
-		pause.titleLabel = Label("Title", panel.transform, new Vector3(0, 200, 0));
-		pause.figuresLabel = Label("Figures", panel.transform, new Vector3(0, 50, 0));
+		pause.titleLabel = Label("Pause Title", panel.transform, new Vector3(0, 200, 0));
+		pause.figuresLabel = Label("Pause Figures", panel.transform, new Vector3(0, 50, 0));
 		pause.leftButton = PauseButton("Left Button", panel.transform, new Vector3(-300, -200, 0));
 		pause.middleButton = PauseButton("Middle Button", panel.transform, new Vector3(0, -200, 0));
 		pause.rightButton = PauseButton("Right Button", panel.transform, new Vector3(300, -200, 0));
 		panel.SetActive(false);
 
 		GameObject popup = overlay.tutorialPopup = Make("Tutorial Popup", hud.transform, new Vector3(0, 0, -2));
-		overlay.tutorialTitleLabel = Label("Title", popup.transform, new Vector3(0, 200, 0));
-		overlay.tutorialTextLabel = Label("Text", popup.transform, new Vector3(0, 0, 0));
+		overlay.tutorialTitleLabel = Label("Tutorial Title", popup.transform, new Vector3(0, 200, 0));
+		overlay.tutorialTextLabel = Label("Tutorial Text", popup.transform, new Vector3(0, 0, 0));
 		Button("Close Button", popup.transform, new Vector3(0, -250, 0)).AddComponent<DisableMenu>().currentObject = popup;
 		popup.SetActive(false);
 
@@ -317,7 +317,7 @@ public static class Scenes
 			Prop("Path Point " + i, path.transform, new Vector3(200, 1, i * 10), new Vector3(2, 4, 2));
 		}
 		GameObject walker = Host.Prefab(Make("Walker", null, Vector3.zero));
-		Clips(walker, "walk").clip.wrapMode = WrapMode.Loop;
+		Clips(walker, "walk")["walk"].wrapMode = WrapMode.Loop;
 		walker.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
 		GameObject ragdoll = Host.Prefab(Make("Pedestrian Ragdoll", null, Vector3.zero));
 		ragdoll.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();

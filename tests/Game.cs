@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the game as the example does, and reaches into the scene the way the tests need.
+/// Starts the game as the example does, and reads the scene the way the tests need.
 /// </summary>
 static class Game
 {
@@ -13,6 +14,7 @@ static class Game
 	public static pauseMenu Menu { get { return GameObject.FindWithTag("level control").GetComponent<pauseMenu>(); } }
 	public static GameObject Player { get { return GameObject.FindWithTag("player"); } }
 	public static ACAttack Rider { get { return Player.GetComponentInChildren<ACAttack>(); } }
+	public static ACComputerControl Opponent { get { return Rank.opponents[0]; } }
 
 	/// <summary>
 	/// Level 1 from the menu's play button, the tutorial seen and closed, the countdown over.
@@ -30,12 +32,49 @@ static class Game
 		Assert.False(Rank.IsDoingCountdown());
 	}
 
+	/// <summary>
+	/// Frames until done, at most the given seconds of game time.
+	/// </summary>
+	public static bool RunUntil(Func<bool> done, float seconds) {
+		for( float end = Time.realtimeSinceStartup + seconds; !done(); ) {
+			if( Time.realtimeSinceStartup > end ) {
+				return false;
+			}
+			Hands.Frame();
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// With one opponent in the race, a fast player has it ride alongside to attack, on the left or
+	/// on the right.
+	/// </summary>
+	public static GameObject EnemyAlongside() {
+		Rank.opponents[1].gameObject.SetActive(false);
+		ACPlayer player = Player.GetComponent<ACPlayer>();
+		Assert.True(RunUntil(() => (player.leftEnemy ?? player.rightEnemy) != null
+			&& ((player.leftEnemy ?? player.rightEnemy).transform.position - Player.transform.position).sqrMagnitude < 4f, 15f));
+		return player.leftEnemy ?? player.rightEnemy;
+	}
+
+	public static ACInputButton Button(string name) {
+		return Hands.Find(name).GetComponent<ACInputButton>();
+	}
+
 	public static string Label(string name) {
 		return Hands.Find(name).GetComponent<UILabel>().text;
 	}
 
 	public static float Slider(string name) {
 		return Hands.Find(name).GetComponent<UISlider>().sliderValue;
+	}
+
+	public static Collider Waypoint(int k) {
+		return GameObject.FindWithTag("Waypoints").transform.GetChild(k).GetComponent<Collider>();
+	}
+
+	public static string[] Buttons() {
+		return Hands.Find("Pause Panel").GetComponentsInChildren<PauseMenuButton>().Select(b => b.label.text).ToArray();
 	}
 
 	public static void NoScriptErrors() {

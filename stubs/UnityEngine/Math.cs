@@ -88,22 +88,23 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 r = this * Vector3.right, u = this * Vector3.up, f = this * Vector3.forward;
-				float sx = Mathf.Clamp(-f.y, -1f, 1f);
-				float ex = (float)Math.Asin(sx), ey, ez;
-				if (Math.Abs(sx) < 0.9999f) {
-					ey = (float)Math.Atan2(f.x, f.z);
-					ez = (float)Math.Atan2(r.y, u.y);
-				}
-				else {
-					ey = (float)Math.Atan2(-r.z, r.x);
-					ez = 0f;
-				}
+				Vector3 r = this * Vector3.right, f = this * Vector3.forward;
+				float ex = (float)Math.Atan2(-f.y, Math.Sqrt(f.x * f.x + f.z * f.z));
+				float ey = (float)Math.Atan2(f.x, f.z);
+				// The roll is what is left of the right axis once pitch and yaw are undone.
+				Vector3 roll = Inverse(Euler(ex * Mathf.Rad2Deg, ey * Mathf.Rad2Deg, 0f)) * r;
+				float ez = (float)Math.Atan2(roll.y, roll.x);
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
 		}
 
-		static float Wrap(float angle) { angle %= 360f; return angle < 0f ? angle + 360f : angle; }
+		static float Wrap(float angle)
+		{
+			angle %= 360f;
+			if (angle < 0f)
+				angle += 360f;
+			return angle >= 360f ? 0f : angle;
+		}
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
@@ -113,8 +114,13 @@ namespace UnityEngine
 			if (f.sqrMagnitude == 0f)
 				return identity;
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r.sqrMagnitude == 0f)
-				r = Vector3.Cross(Vector3.forward, f).normalized;
+			if (r.sqrMagnitude == 0f) {
+				// Looking along up: the shortest turn from forward.
+				Vector3 axis = Vector3.Cross(Vector3.forward, f);
+				if (axis.sqrMagnitude < 1e-12f)
+					return f.z > 0f ? identity : new Quaternion(0f, 1f, 0f, 0f);
+				return AngleAxis((float)Math.Acos(Mathf.Clamp(f.z, -1f, 1f)) * Mathf.Rad2Deg, axis);
+			}
 			Vector3 u = Vector3.Cross(f, r);
 			// Rotation matrix with the columns r, u, f, turned into a quaternion.
 			float trace = r.x + u.y + f.z;

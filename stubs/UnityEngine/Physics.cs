@@ -129,7 +129,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (BoxCollider box in Boxes().Where(b => !b.isTrigger && filter(b))) {
 				box.Bounds(grow, out Vector3 min, out Vector3 max);
-				float near = 0f, far = best;
+				float near = float.NegativeInfinity, far = best;
 				Vector3 normal = Vector3.zero;
 				bool inside = true, miss = false;
 				for (int axis = 0; axis < 3 && !miss; axis++) {
@@ -150,8 +150,9 @@ namespace UnityEngine
 						normal = Axis(axis, dir > 0f ? -1f : 1f);
 					}
 					far = System.Math.Min(far, t2);
-					miss = near > far;
+					miss = near > far || far < 0f;
 				}
+				near = System.Math.Max(near, 0f);
 				if (!miss && !inside && near <= best) {
 					best = near;
 					found = true;
