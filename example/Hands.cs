@@ -12,13 +12,14 @@ public static class Hands
 	public static float rideSpeed;
 
 	/// <summary>
-	/// A fresh device: no saved progress, the menu loaded.
+	/// A fresh device: no saved progress, the menu loaded and its first frame run.
 	/// </summary>
 	public static void StartGame() {
 		Host.Reset();
 		rideSpeed = 26f;
 		Scenes.Register();
 		Host.Load(0);
+		Frame();
 	}
 
 	public static void Run(float seconds) {
@@ -64,9 +65,7 @@ public static class Hands
 	/// Any object of the scene by name, active or not.
 	/// </summary>
 	public static GameObject Find(string name) {
-		return Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.root)
-			.SelectMany(root => root.gameObject.GetComponentsInChildren<Transform>(true))
-			.Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+		return Host.SceneObjects().FirstOrDefault(g => g.name == name);
 	}
 
 	/// <summary>

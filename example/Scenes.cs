@@ -258,7 +258,7 @@ public static class Scenes
 		enemy.m_PunchSound = Source(rider, "punch");
 		enemy.m_KickSound = Source(rider, "kick");
 		enemy.m_CrashSound = Source(rider, "crash");
-		enemy.m_HealthBar = Make("Health Bar", bike.transform, new Vector3(0, 2.5f, 0));
+		enemy.m_HealthBar = Make("Enemy Health Bar", bike.transform, new Vector3(0, 2.5f, 0));
 		enemy.m_HealthBar.AddComponent<UISlider>();
 		return ai;
 	}

@@ -22,7 +22,6 @@ static class Game
 	public static void StartRace(float rideSpeed = 0f) {
 		Hands.StartGame();
 		Hands.rideSpeed = rideSpeed;
-		Hands.Frame();
 		Hands.Click(GameObject.Find("Play Button"));
 		Hands.Frame();
 		Hands.Frame();

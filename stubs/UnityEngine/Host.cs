@@ -193,7 +193,8 @@ namespace UnityEngine
 				Refresh(g);
 		}
 
-		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.isPrefab).ToArray(); }
+		/// <summary>Every object of the loaded scenes, active or not, in the order they were made.</summary>
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.isPrefab).ToArray(); }
 		internal static IEnumerable<T> Components<T>() { return SceneObjects().SelectMany(g => g.components.OfType<T>()).ToArray(); }
 		static IEnumerable<MonoBehaviour> Scripts() { return Components<MonoBehaviour>(); }
 

@@ -305,7 +305,7 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		internal Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		/// <summary>Setting the parent keeps the world pose.</summary>
 		public Transform parent
