@@ -240,7 +240,7 @@ public static class Scenes
 		GameObject bike = Make(name, null, TrackPoint(-0.3f) + TrackHeading(-0.3f) * new Vector3(side, -0.5f, 0));
 		bike.tag = "Enemy";
 		bike.transform.rotation = TrackHeading(-0.3f);
-		bike.AddComponent<Rigidbody>();
+		bike.AddComponent<Rigidbody>().drag = 0.1f;
 		Box(bike, new Vector3(1, 1, 2), false);
 		bike.AddComponent<MeshRenderer>();
 		ACComputerControl ai = bike.AddComponent<ACComputerControl>();
@@ -345,6 +345,7 @@ public static class Scenes
 		GameObject go = new GameObject(name);
 		if( parent != null ) {
 			go.transform.parent = parent;
+			go.transform.localRotation = Quaternion.identity;
 			go.layer = parent.gameObject.layer;
 		}
 		go.transform.localPosition = localPosition;
