@@ -120,7 +120,10 @@ public static class Scenes
 		GameObject player = BuildPlayer();
 		rank.playerCar = player;
 		menu.playerCar = player;
-		rank.opponents = new ACComputerControl[] { BuildOpponent("Opponent 1", -5f, 20f, 24f, waypoints), BuildOpponent("Opponent 2", 5f, 19f, 23f, waypoints) };
+		// Side by side the two would meet on the way to each waypoint, so the slower starts behind.
+		rank.opponents = new ACComputerControl[] {
+			BuildOpponent("Opponent 1", new Vector3(-5f, -0.5f, 0f), 20f, 24f, waypoints),
+			BuildOpponent("Opponent 2", new Vector3(5f, -0.5f, -10f), 19f, 23f, waypoints) };
 		rank.opponents[0].gameObject.AddComponent<ACComputerCheckpoints>();
 		BuildProps(waypoints);
 	}
@@ -236,8 +239,8 @@ public static class Scenes
 		return swing;
 	}
 
-	static ACComputerControl BuildOpponent(string name, float side, float aheadSpeed, float behindSpeed, GameObject waypoints) {
-		GameObject bike = Make(name, null, TrackPoint(-0.3f) + TrackHeading(-0.3f) * new Vector3(side, -0.5f, 0));
+	static ACComputerControl BuildOpponent(string name, Vector3 start, float aheadSpeed, float behindSpeed, GameObject waypoints) {
+		GameObject bike = Make(name, null, TrackPoint(-0.3f) + TrackHeading(-0.3f) * start);
 		bike.tag = "Enemy";
 		bike.transform.rotation = TrackHeading(-0.3f);
 		bike.AddComponent<Rigidbody>().drag = 0.1f;

@@ -17,9 +17,10 @@ static class Game
 	public static ACComputerControl Opponent { get { return Rank.opponents[0]; } }
 
 	/// <summary>
-	/// Level 1 from the menu's play button, the tutorial seen and closed, the countdown over.
+	/// Level 1 from the menu's play button, the tutorial seen and closed, the countdown over;
+	/// with one opponent, the second is taken out of the race before it starts.
 	/// </summary>
-	public static void StartRace(float rideSpeed = 0f) {
+	public static void StartRace(float rideSpeed = 0f, bool oneOpponent = false) {
 		Hands.StartGame();
 		Hands.rideSpeed = rideSpeed;
 		Hands.Click(GameObject.Find("Play Button"));
@@ -27,6 +28,7 @@ static class Game
 		Hands.Frame();
 		Hands.Click(Hands.Find("Close Button"));
 		Hands.Click(Hands.Find("Right Button"));
+		Rank.opponents[1].gameObject.SetActive(!oneOpponent);
 		Hands.Run(3.1f);
 		Assert.False(Rank.IsDoingCountdown());
 	}
@@ -45,11 +47,9 @@ static class Game
 	}
 
 	/// <summary>
-	/// With one opponent in the race, a fast player has it ride alongside to attack, on the left or
-	/// on the right.
+	/// A fast player has the opponent ride alongside to attack, on the left or on the right.
 	/// </summary>
 	public static GameObject EnemyAlongside() {
-		Rank.opponents[1].gameObject.SetActive(false);
 		ACPlayer player = Player.GetComponent<ACPlayer>();
 		Assert.True(RunUntil(() => (player.leftEnemy ?? player.rightEnemy) != null
 			&& ((player.leftEnemy ?? player.rightEnemy).transform.position - Player.transform.position).sqrMagnitude < 4f, 15f));

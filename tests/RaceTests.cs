@@ -87,7 +87,7 @@ public class RaceTests
 
 	[Fact]
 	public void J5_AttackHitsTheEnemyBesideThePlayer() {
-		Game.StartRace(30f);
+		Game.StartRace(30f, true);
 		Game.Rider.invincible = true;
 		GameObject enemy = Game.EnemyAlongside();
 		ACEnemy rider = enemy.GetComponentInChildren<ACEnemy>();
@@ -135,8 +135,7 @@ public class RaceTests
 
 	[Fact]
 	public void J7_EnemyHitsKnockTheRiderOffAndItRespawns() {
-		Game.StartRace(30f);
-		Game.Rank.opponents[1].gameObject.SetActive(false);
+		Game.StartRace(30f, true);
 		Assert.True(Game.RunUntil(() => Game.Slider("Health Bar") < 1f, 20f));
 		Assert.True(Game.RunUntil(() => Game.Label("Lives") == "2", 30f));
 		Assert.True(Game.Rank.isRagdolling);
