@@ -46,19 +46,29 @@ public static class Hands
 	/// A finger on an on-screen button for one frame, lifted over it on the next.
 	/// </summary>
 	public static void Tap(ACInputButton button) {
-		Hold(button, true);
+		Vector3 point = ScreenPoint(button);
+		Host.SetTouches(new Touch { position = new Vector2(point.x, point.y), phase = TouchPhase.Began });
 		Frame();
-		Hold(button, false);
+		Host.SetTouches(new Touch { position = new Vector2(point.x, point.y), phase = TouchPhase.Ended });
 		Frame();
+		Host.SetTouches();
 	}
 
+	/// <summary>
+	/// The mouse held down over an on-screen button, or let go.
+	/// </summary>
 	public static void Hold(ACInputButton button, bool held) {
+		Host.SetMouse(ScreenPoint(button), held);
+	}
+
+	// Where the button shows on the screen of the camera that draws it, one unit a pixel.
+	static Vector3 ScreenPoint(ACInputButton button) {
 		Transform cam = button.transform;
 		while( cam.GetComponent<Camera>() == null ) {
 			cam = cam.parent;
 		}
 		Vector3 local = cam.InverseTransformPoint(button.transform.position);
-		Host.SetMouse(new Vector3(local.x + Screen.width / 2f, local.y + Screen.height / 2f, 0f), held);
+		return new Vector3(local.x + Screen.width / 2f, local.y + Screen.height / 2f, 0f);
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public class AnimationClip : Object
 	{
@@ -28,8 +28,8 @@ namespace UnityEngine
 
 		public static implicit operator bool(AnimationState state) { return state != null; }
 
-		/// <summary>Loop wraps; ClampForever holds the end; otherwise the clip stops at its end (or
-		/// at its start when playing backwards) and rewinds.</summary>
+		/// <summary>Loop wraps; otherwise the clip stops at its end (or at its start when playing
+		/// backwards) and rewinds.</summary>
 		internal void Advance(float dt)
 		{
 			if (!playing)
@@ -38,9 +38,6 @@ namespace UnityEngine
 			if (wrapMode == WrapMode.Loop) {
 				if (length > 0f)
 					time = ((time % length) + length) % length;
-			}
-			else if (wrapMode == WrapMode.ClampForever) {
-				time = Mathf.Clamp(time, 0f, length);
 			}
 			else if ((speed > 0f && time >= length) || (speed < 0f && time < 0f)) {
 				playing = false;
@@ -193,21 +190,12 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public Color32[] colors32 = new Color32[0];
 
-		public int subMeshCount
-		{
-			get { return subMeshes.Count; }
-			set {
-				while (subMeshes.Count < value)
-					subMeshes.Add(new int[0]);
-				subMeshes.RemoveRange(value, subMeshes.Count - value);
-			}
-		}
+		public int subMeshCount { get { return subMeshes.Count; } }
 
 		/// <summary>All submeshes' triangles; setting makes one submesh.</summary>
 		public int[] triangles { get { return subMeshes.SelectMany(t => t).ToArray(); } set { subMeshes = new List<int[]> { value }; } }
 
 		public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
-		public void SetTriangles(int[] triangles, int submesh) { subMeshes[submesh] = triangles; }
 	}
 
 	public class Camera : Behaviour
@@ -240,13 +228,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing is emitted.</summary>
 	public class ParticleSystem : Component
 	{
 		public bool loop = true;
 
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	public class GUIText : Behaviour

@@ -74,8 +74,6 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public struct Ray

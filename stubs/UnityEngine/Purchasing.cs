@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable }
 
 	public interface IPurchasingModule { }
