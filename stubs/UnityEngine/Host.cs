@@ -111,8 +111,9 @@ namespace UnityEngine
 			Time.frameDelta = seconds * Time.timeScale;
 			Time.time += Time.frameDelta;
 
-			foreach (MonoBehaviour b in Scripts().Where(b => b.live && !b.started)) {
-				if (b.live) {
+			// Checked as each comes up: an earlier Start may stop a later script.
+			foreach (MonoBehaviour b in Scripts()) {
+				if (b.live && !b.started) {
 					b.started = true;
 					Call(b, "Start");
 				}
