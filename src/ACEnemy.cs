@@ -79,6 +79,7 @@ public class ACEnemy : MonoBehaviour {
 			if(!m_bCrashed) {
 				GetComponent<Animation>().CrossFade("crash");
 		        m_bCrashed = true;
+				actualCrashTime = crashTime;
 				healthSlider.gameObject.SetActive(false);
 				m_CrashSound.Play();
 				curCrashTime = 0f;
@@ -199,9 +200,8 @@ public class ACEnemy : MonoBehaviour {
 		if(m_bCrashed) { //But if we are crashed...
 			curCrashTime = curCrashTime + Time.deltaTime;
 			// Respawn happens only while more than one respawn remains, so with respawnCount 3 a
-			// rider respawns twice and stays down after the third crash. actualCrashTime is set
-			// only on the hit paths, so a crash from tilt or collision uses whatever value it last
-			// held, 0 at first.
+			// rider respawns twice and stays down after the third crash. Every crash keeps the rider
+			// down for crashTime, an insta-kill for half of it.
 			if(respawnCount > 1 && curCrashTime >= actualCrashTime) {
 				curCrashTime = 0f;
 				m_bCrashed = false;

@@ -13,11 +13,14 @@ public class ACPlayer : MonoBehaviour
 	// Camera spots on the bike. pauseMenu moves to 3 for the end screens.
 	public Transform[] cameraPositions;
 	public float ragdollTime = 3.0f;
+	// A body with a rigidbody met faster than this crashes the rider.
+	public float crashVelocity = 30.0f;
 	// How far below the bike's centre the ground still counts as under the wheels.
 	public float groundDistance = 1.0f;
 	
 	private int camPos = 0;
 	private float ragdollTimer = 0.0f;
+	private bool crashSoundPending = false;
 	private int livesLeft = 0;
 	private ranking rankScript;
 	private ACAttack attackScript;
@@ -46,6 +49,12 @@ public class ACPlayer : MonoBehaviour
 	
 	public void LateUpdate() {
 		setFullCamPos(camPos);
+		// The crash clip starts after the frame's hits, as ACAttack.OnHit stops the rider's sound
+		// once it has knocked the rider off.
+		if( crashSoundPending ) {
+			crashSoundPending = false;
+			attackScript.CrashSound(true);
+		}
 	}
 	
 	/// <summary>
@@ -116,6 +125,18 @@ public class ACPlayer : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Another bike or a car met faster than crashVelocity crashes the rider, who stands up again
+	/// while the "drive-crash-standup" clip plays. The ground has no rigidbody and crashes nothing.
+	/// </summary>
+	public void OnCollisionEnter(Collision collision) {
+		if( collision.rigidbody && collision.relativeVelocity.sqrMagnitude > crashVelocity * crashVelocity ) {
+			attackScript.Crash();
+			attackScript.CrashSound(false);
+			attackScript.GetComponent<Animation>().CrossFade("drive-crash-standup");
+		}
+	}
+	
 	public void OnTriggerExit(Collider other) {
 		ACAudioTrigger audioTrigger = other.GetComponent<ACAudioTrigger>();
 		if( audioTrigger && audioTrigger.LoopUntilExit ) {
@@ -130,7 +151,7 @@ public class ACPlayer : MonoBehaviour
 	public void Ragdoll(int lives) {
 		livesLeft = lives;
 		rankScript.isRagdolling = true;
-		attackScript.CrashSound(true);
+		crashSoundPending = true;
 		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		ragdollTimer = ragdollTime;
 	}

@@ -9,8 +9,12 @@ public class LevelManager : MonoBehaviour {
 	public GameObject[] levelScreens;
 	public int totalLevels;
 	
+	/// <summary>
+	/// The menu opens on the saved level's screen, level 1 when none is saved.
+	/// </summary>
 	public void Start() {
 		levelManager = this;
+		SelectLevel(PlayerPrefs.GetInt("selectedLevel", 1), System.Array.Find(levelScreens, screen => screen.activeSelf));
 	}
 	
 	/// <summary>

@@ -24,7 +24,8 @@ public class PauseButtons : MonoBehaviour
 		if( firstPlace ) {
 			figures += "\nNEXT LEVEL UNLOCKED!";
 		}
-		Show("RACE OVER", figures, "RETRY", "MENU", "NEXT");
+		// The last scene in the build has no next level, so NEXT stays hidden there.
+		Show("RACE OVER", figures, "RETRY", "MENU", Application.loadedLevel < Application.levelCount - 1 ? "NEXT" : string.Empty);
 	}
 	
 	/// <summary>

@@ -151,6 +151,26 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J7b_AFastBodyCrashesTheRiderWhoStandsUpAgain() {
+		Game.StartRace(0f, true);
+		Game.Rider.setHealth(1);
+		foreach( float speed in new float[] { 20f, 40f } ) {
+			Assert.False(Game.Rider.HasCrashed());
+			GameObject body = Scenes.Make("Body " + speed, null, Game.Player.transform.TransformPoint(new Vector3(0f, 0f, 4f)));
+			body.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 2f);
+			body.AddComponent<Rigidbody>().velocity = Game.Player.transform.forward * -speed;
+			Hands.Run(0.2f);
+		}
+		Assert.True(Game.Rider.HasCrashed());
+		Assert.True(Game.Rider.GetComponent<Animation>().IsPlaying("drive-crash-standup"));
+		Assert.Equal(1f, Game.Player.GetComponent<Rigidbody>().drag);
+		Assert.True(Game.RunUntil(() => !Game.Rider.HasCrashed(), 0.5f));
+		Assert.Equal(1f, Game.Slider("Health Bar"));
+		Assert.Equal(0.1f, Game.Player.GetComponent<Rigidbody>().drag);
+		Game.NoScriptErrors();
+	}
+
+	[Fact]
 	public void J8_NitroPickupAndPress() {
 		Game.StartRace(26f);
 		ACInputButton nitro = Game.Button("Nitro Button");

@@ -151,6 +151,29 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void RidersWhoMeetFastStayDownForTheirCrashTime() {
+		Game.StartRace(0f);
+		ACEnemy enemy = Game.Opponent.GetComponentInChildren<ACEnemy>();
+		ACEnemy other = Game.Rank.opponents[1].GetComponentInChildren<ACEnemy>();
+		enemy.OnCollisionEnter(new Collision { rigidbody = other.transform.parent.GetComponent<Rigidbody>(), relativeVelocity = new Vector3(0f, 0f, 31f) });
+		Hands.Run(4.9f);
+		Assert.True(enemy.HasCrashed());
+		Assert.True(other.HasCrashed());
+		Hands.Run(0.2f);
+		Assert.False(enemy.HasCrashed());
+	}
+
+	[Fact]
+	public void AKnockOffByAHitKeepsItsCrashSound() {
+		Game.StartRace(0f);
+		Game.Rider.setHealth(1);
+		Game.Rider.OnHit();
+		Hands.Frame();
+		Assert.True(Game.Rank.isRagdolling);
+		Assert.Contains(Game.Rider.GetComponentsInChildren<AudioSource>(), source => source.isPlaying && source.clip.name == "crash");
+	}
+
+	[Fact]
 	public void UpgradesStopAtTheCapAndResetRefundsOnlyWhatIsNotConfirmed() {
 		Hands.StartGame();
 		ACPrefsManager.SetBonusBucks(10);

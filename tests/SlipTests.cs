@@ -70,4 +70,26 @@ public class SlipTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("0", Game.Label("Global Bonus Bucks"));
 	}
+
+	[Fact]
+	public void MenuOpensOnTheSavedLevelsScreen() {
+		Hands.StartGame();
+		PlayerPrefs.SetInt("selectedLevel", 2);
+		Application.LoadLevel(0);
+		Hands.Run(0.1f);
+		Assert.True(Hands.Find("Level 2 Screen").activeSelf);
+		Assert.False(Hands.Find("Level 1 Screen").activeSelf);
+	}
+
+	[Fact]
+	public void LastLevelsWinScreenOffersNoNext() {
+		Hands.StartGame();
+		LevelManager.SelectLevel(2, Hands.Find("Level 1 Screen"));
+		Hands.Click(GameObject.Find("Play Button"));
+		Hands.Run(0.1f);
+		Game.Menu.CalculateWinScreen();
+		Hands.Run(5.1f);
+		Assert.True(Hands.Find("Middle Button").activeSelf);
+		Assert.False(Hands.Find("Right Button").activeSelf);
+	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
-		static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+		internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static bool building;
 		static int pendingLevel = -1;
@@ -292,6 +292,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return Host.platform; } }
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
+		public static int levelCount { get { return Host.scenes.Count; } }
 
 		/// <summary>The level loads at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Host.LoadLevel(index); }
