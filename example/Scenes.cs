@@ -273,7 +273,7 @@ public static class Scenes
 		Item<ACItemInvincibleTrigger>("Invincible", 3.5f).invincibleTimer = 5f;
 		Prop("Ragdoll Trigger", null, ChordPoint(4.5f), new Vector3(16, 6, 16)).AddComponent<ACRagdollTrigger>().MinSpeed = 150f;
 		Prop("Stunt Trigger", null, ChordPoint(5.5f), new Vector3(30, 10, 30)).AddComponent<ACStuntTrigger>();
-		Prop("Cube1", null, ChordPoint(6.5f), new Vector3(30, 10, 30));
+		Prop("Cube", null, ChordPoint(6.5f), new Vector3(30, 10, 30));
 
 		GameObject car = Make("Parked Car", null, TrackPoint(5.6f) * 1.1f + new Vector3(0, -0.5f, 0));
 		car.transform.rotation = TrackHeading(5.6f);

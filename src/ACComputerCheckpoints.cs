@@ -14,7 +14,7 @@ using UnityEngine.Advertisements;
 public class ACComputerCheckpoints : MonoBehaviour {
 	
 	int checkpoints = 0;
-	int lap = 1;
+	int lap = 0;
 	int waypointLength = 20;
 	
 	
@@ -45,9 +45,8 @@ public class ACComputerCheckpoints : MonoBehaviour {
 			checkpoints++;
 		}
 
-		// Both conditions must hold, so at least 21 counted passes are needed before the lap
-		// advances and the count resets.
-		if (checkpoints >= waypointLength && checkpoints > 20)
+		// Both conditions must hold, so 20 counted passes advance the lap and reset the count.
+		if (checkpoints >= waypointLength && checkpoints >= 20)
 		{
 			checkpoints = 0;
 			lap++;

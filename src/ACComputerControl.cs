@@ -510,9 +510,8 @@ public class ACComputerControl : MonoBehaviour {
 	
 	public float GetSpeed(Rigidbody body)
 	{
-		// Forward speed in m/s converted to km/h, measured in this car's frame even when another
-		// body's velocity is passed in.
-		return (transform.InverseTransformDirection(body.velocity).z*3600.0f)/1000.0f;
+		// Forward speed in m/s converted to km/h, measured in the frame of the body passed in.
+		return (body.transform.InverseTransformDirection(body.velocity).z*3600.0f)/1000.0f;
 	}
 	
 	public void NavigateTowardsWaypoint(ACPlayer playerScript)

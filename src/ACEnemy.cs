@@ -78,6 +78,7 @@ public class ACEnemy : MonoBehaviour {
 	    public void Crash() {
 			if(!m_bCrashed) {
 				GetComponent<Animation>().CrossFade("crash");
+				GetComponent<Animation>()["crash"].speed = 1f;
 		        m_bCrashed = true;
 				actualCrashTime = crashTime;
 				healthSlider.gameObject.SetActive(false);

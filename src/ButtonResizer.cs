@@ -16,6 +16,11 @@ public class ButtonResizer : MonoBehaviour {
 		changedSize = new Vector3(normalSize.x * clickedSizePercent, normalSize.y * clickedSizePercent, normalSize.z);
 	}
 
+	// A button disabled while held down gets its normal size back, so the next enable captures it.
+	public void OnDisable() {
+		gameObject.transform.localScale = normalSize;
+	}
+
 	public void OnPress(bool pressed) {
 		if (pressed) {
 			gameObject.transform.localScale = changedSize;

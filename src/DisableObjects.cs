@@ -7,6 +7,7 @@ using UnityEngine;
 public class DisableObjects : MonoBehaviour {
 	public GameObject theObject;
 	Renderer[] renders;
+	int inside = 0;
 	
 	void Start() {
 		Component[] components = theObject.transform.GetComponentsInChildren(typeof(Renderer));
@@ -20,12 +21,15 @@ public class DisableObjects : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter() {
+		inside++;
 		foreach(Renderer r in renders) {
 			r.enabled = false;
 		}
 	}
 	
 	void OnTriggerExit() {
+		if(--inside > 0)
+			return;
 		foreach(Renderer r in renders) {
 			r.enabled = true;
 		}

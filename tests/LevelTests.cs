@@ -163,7 +163,15 @@ public class LevelTests
 	[Fact]
 	public void J23_OpponentRenamesTheCubeItPasses() {
 		Game.StartRace(0f);
-		Assert.True(Game.RunUntil(() => Hands.Find("Cube2") != null, 50f));
-		Assert.Null(Hands.Find("Cube1"));
+		Assert.True(Game.RunUntil(() => Hands.Find("Cube1") != null, 50f));
+		Assert.Null(Hands.Find("Cube"));
+		GameObject cube = Hands.Find("Cube1");
+
+		// Twenty counted cubes end the first lap, and the next lap renames Cube1.
+		ACComputerCheckpoints counter = Game.Opponent.GetComponent<ACComputerCheckpoints>();
+		for (int i = 1; i < 20; i++)
+			counter.OnTriggerEnter(new GameObject("Cube").AddComponent<BoxCollider>());
+		counter.OnTriggerEnter(cube.GetComponent<Collider>());
+		Assert.Equal("Cube2", cube.name);
 	}
 }
