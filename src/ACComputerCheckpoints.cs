@@ -1,12 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using UnityStandardAssets.ImageEffects;
-using UnityEngine.Advertisements;
-
-
-
-
 
 /// <summary>
 /// Takes place of a "ranking" script on cops or racers, super basic.
@@ -45,8 +37,8 @@ public class ACComputerCheckpoints : MonoBehaviour {
 			checkpoints++;
 		}
 
-		// Both conditions must hold, so 20 counted passes advance the lap and reset the count.
-		if (checkpoints >= waypointLength && checkpoints >= 20)
+		// waypointLength counted passes advance the lap and reset the count.
+		if (checkpoints >= waypointLength)
 		{
 			checkpoints = 0;
 			lap++;

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// This is the most processing tracker for computer car behaviour. This script handles waypoints, catch up mechanics, and spawning back onto the 
