@@ -95,10 +95,10 @@ public class ACAttack : MonoBehaviour
     bool m_bIsAttackingRight;
     bool m_bIsAttackingLeft;
     bool m_bIsTricking;
-    float m_bTrickLength;
-    float m_bTrickLoopStartTime;
-    float m_bTrickLoopLength;
-    float m_bTrickCurrentTime;
+    float m_fTrickLength;
+    float m_fTrickLoopStartTime;
+    float m_fTrickLoopLength;
+    float m_fTrickCurrentTime;
     string trickAnim = string.Empty;
 
     public bool m_bCrashed;
@@ -606,7 +606,7 @@ public class ACAttack : MonoBehaviour
         {
             if (!GetComponent<Animation>().IsPlaying("punch-left") && !GetComponent<Animation>().IsPlaying("kick-right"))
             {
-                if(weaponAnimName == null || weaponAnimName == null || !GetComponent<Animation>().IsPlaying(weaponAnimName))
+                if(weaponAnimName == null || !GetComponent<Animation>().IsPlaying(weaponAnimName))
                 {
                     this.isAttacking = true;
                     // Distances are compared squared, so the range is squared here as well. A 3.0
@@ -617,7 +617,7 @@ public class ACAttack : MonoBehaviour
 
                     GameObject enemy = null;
                     float distance = 0.0f;
-                    bool isLeftEnemy = false;
+                    bool isRightEnemy = false;
 
                     if(plrScript.leftEnemy)
                     {
@@ -635,20 +635,20 @@ public class ACAttack : MonoBehaviour
                     {
                         enemy = plrScript.leftEnemy;
                         distance = dist1;
-                        isLeftEnemy = false;
+                        isRightEnemy = false;
                     }
                     else
                     {
                         enemy = plrScript.rightEnemy;
                         distance = dist2;
-                        isLeftEnemy = true;
+                        isRightEnemy = true;
                     }
 
                     bool isAttack = false;
                     int weaponIndex = AllStatsManager.GetSelectedWeapon();
                     // This flag is set when the right-hand enemy is nearer or as near, and then
                     // the right weapon or the kick is used.
-                    if(isLeftEnemy)
+                    if(isRightEnemy)
                     {
                         if(weaponIndex > 0 && bonusBarTimer > 0f && rightWeaponAnimations != null && rightWeaponAnimations.Length > 0)
                         {
@@ -722,7 +722,7 @@ public class ACAttack : MonoBehaviour
                         
                             acEnemy.OnHit();
 
-                            if (isLeftEnemy)
+                            if (isRightEnemy)
                             {
                                 m_AudioSource.clip = m_KickClip;
                             }
@@ -951,130 +951,130 @@ public class ACAttack : MonoBehaviour
                 // speed. WrapMode.Once lets it stop at its end rather than loop by itself.
                 GetComponent<Animation>()[trickAnim].speed = 1f;
                 GetComponent<Animation>()[trickAnim].wrapMode = WrapMode.Once;
-                m_bTrickCurrentTime = 0.0f;
+                m_fTrickCurrentTime = 0.0f;
                 GetComponent<Animation>().CrossFade(trickAnim);
-                m_bTrickLength = GetComponent<Animation>()[trickAnim].length;
+                m_fTrickLength = GetComponent<Animation>()[trickAnim].length;
                 // The switch matches on clip names, so a tricks entry that matches no case uses
                 // the default window of 0.01 and 0.05.
                 switch(GetComponent<Animation>()[trickAnim].name)
                 {
                     case "wheelie":
-                        m_bTrickLoopStartTime = wheelieLoopStartTime;
-                        m_bTrickLoopLength = wheelieTime;
+                        m_fTrickLoopStartTime = wheelieLoopStartTime;
+                        m_fTrickLoopLength = wheelieTime;
                         break;
 
                     case "drift":
-                        m_bTrickLoopStartTime = driftLoopStartTime;
-                        m_bTrickLoopLength = driftTime;
+                        m_fTrickLoopStartTime = driftLoopStartTime;
+                        m_fTrickLoopLength = driftTime;
                         break;
 
                     case "ride":
-                        m_bTrickLoopStartTime = rideLoopStartTime;
-                        m_bTrickLoopLength = rideTime;
+                        m_fTrickLoopStartTime = rideLoopStartTime;
+                        m_fTrickLoopLength = rideTime;
                         break;
 
                     case "ski":
-                        m_bTrickLoopStartTime = skiLoopStartTime;
-                        m_bTrickLoopLength = skiTime;
+                        m_fTrickLoopStartTime = skiLoopStartTime;
+                        m_fTrickLoopLength = skiTime;
                         break;
 
                     case "highchair":
-                        m_bTrickLoopStartTime = highchairLoopStartTime;
-                        m_bTrickLoopLength = highchairTime;
+                        m_fTrickLoopStartTime = highchairLoopStartTime;
+                        m_fTrickLoopLength = highchairTime;
                         break;
 
                     case "flamingo":
-                        m_bTrickLoopStartTime = flamingoLoopStartTime;
-                        m_bTrickLoopLength = flamingoTime;
+                        m_fTrickLoopStartTime = flamingoLoopStartTime;
+                        m_fTrickLoopLength = flamingoTime;
                         break;
 
                     case "spreader":
-                        m_bTrickLoopStartTime = spreaderLoopStartTime;
-                        m_bTrickLoopLength = spreaderTime;
+                        m_fTrickLoopStartTime = spreaderLoopStartTime;
+                        m_fTrickLoopLength = spreaderTime;
                         break;
 
                     case "highchair-endo":
-                        m_bTrickLoopStartTime = highchairendoLoopStartTime;
-                        m_bTrickLoopLength = highchairendoTime;
+                        m_fTrickLoopStartTime = highchairendoLoopStartTime;
+                        m_fTrickLoopLength = highchairendoTime;
                         break;
 
                     case "end180burn":
-                        m_bTrickLoopStartTime = end180burnLoopStartTime;
-                        m_bTrickLoopLength = end180burnTime;
+                        m_fTrickLoopStartTime = end180burnLoopStartTime;
+                        m_fTrickLoopLength = end180burnTime;
                         break;
 
                     case "50/50":
-                        m_bTrickLoopStartTime = s5050LoopStartTime;
-                        m_bTrickLoopLength = s5050Time;
+                        m_fTrickLoopStartTime = s5050LoopStartTime;
+                        m_fTrickLoopLength = s5050Time;
                         break;
 
                     case "no hand standup":
-                        m_bTrickLoopStartTime = nostandupwheelieLoopStartTime;
-                        m_bTrickLoopLength = nostandupwheelieTime;
+                        m_fTrickLoopStartTime = nostandupwheelieLoopStartTime;
+                        m_fTrickLoopLength = nostandupwheelieTime;
                         break;
 
                     case "no hand sitdown wheelie":
-                        m_bTrickLoopStartTime = nositdownwheelieLoopStartTime;
-                        m_bTrickLoopLength = nositdownwheelieTime;
+                        m_fTrickLoopStartTime = nositdownwheelieLoopStartTime;
+                        m_fTrickLoopLength = nositdownwheelieTime;
                         break;
 
                     case "tankstand":
-                        m_bTrickLoopStartTime = tankstandLoopStartTime;
-                        m_bTrickLoopLength = tankstandTime;
+                        m_fTrickLoopStartTime = tankstandLoopStartTime;
+                        m_fTrickLoopLength = tankstandTime;
                         break;
 
                     case "ape hanger":
-                        m_bTrickLoopStartTime = apehangerLoopStartTime;
-                        m_bTrickLoopLength = apehangerTime;
+                        m_fTrickLoopStartTime = apehangerLoopStartTime;
+                        m_fTrickLoopLength = apehangerTime;
                         break;
 
                     case "switchback":
-                        m_bTrickLoopStartTime = switchbackLoopStartTime;
-                        m_bTrickLoopLength = switchbackTime;
+                        m_fTrickLoopStartTime = switchbackLoopStartTime;
+                        m_fTrickLoopLength = switchbackTime;
                         break;
 
                     case "stoppie 180":
-                        m_bTrickLoopStartTime = this.stoppie180LoopStartTime;
-                        m_bTrickLoopLength = this.stoppie180Time;
+                        m_fTrickLoopStartTime = this.stoppie180LoopStartTime;
+                        m_fTrickLoopLength = this.stoppie180Time;
                         break;
 
                     case "180 drift":
-                        m_bTrickLoopStartTime = this.drift180LoopStartTime;
-                        m_bTrickLoopLength = this.drift180Time;
+                        m_fTrickLoopStartTime = this.drift180LoopStartTime;
+                        m_fTrickLoopLength = this.drift180Time;
                         break;
 
                     default:
-                        m_bTrickLoopStartTime = 0.01f;
-                        m_bTrickLoopLength = 0.05f;
+                        m_fTrickLoopStartTime = 0.01f;
+                        m_fTrickLoopLength = 0.05f;
                         break;
                 }
                 //check to make sure loop time is not greater than trick time
-                if(m_bTrickLoopLength > m_bTrickLength)
+                if(m_fTrickLoopLength > m_fTrickLength)
                 {
-                    m_bTrickLoopLength = m_bTrickLength; //just loop the whole thing
+                    m_fTrickLoopLength = m_fTrickLength; //just loop the whole thing
                 }
-                if(m_bTrickLoopStartTime + m_bTrickLoopLength > m_bTrickLength)
+                if(m_fTrickLoopStartTime + m_fTrickLoopLength > m_fTrickLength)
                 {
-                    m_bTrickLoopStartTime = m_bTrickLength - m_bTrickLoopLength;
+                    m_fTrickLoopStartTime = m_fTrickLength - m_fTrickLoopLength;
                 }
             }
             else
             {
-                // The trick ping-pongs inside its loop window: m_bTrickCurrentTime follows the
+                // The trick ping-pongs inside its loop window: m_fTrickCurrentTime follows the
                 // clip playhead, and the speed flips between 1 and -1 at the window edges. With a
                 // loop start of 0.5 and a length of 0.3, the clip plays forward to 0.8, backward
                 // to 0.5, then forward again, until the trick is cancelled.
-                m_bTrickCurrentTime = Mathf.Clamp(m_bTrickCurrentTime + GetComponent<Animation>()[trickAnim].speed * Time.deltaTime, 0f, m_bTrickLength);
+                m_fTrickCurrentTime = Mathf.Clamp(m_fTrickCurrentTime + GetComponent<Animation>()[trickAnim].speed * Time.deltaTime, 0f, m_fTrickLength);
                 // Only exact speeds of 1 and -1 are tested, so any other speed set on this clip
-                // leaves the time running to the clamp at m_bTrickLength without turning.
-                if(GetComponent<Animation>()[trickAnim].speed == -1f && m_bTrickCurrentTime <= m_bTrickLoopStartTime)
+                // leaves the time running to the clamp at m_fTrickLength without turning.
+                if(GetComponent<Animation>()[trickAnim].speed == -1f && m_fTrickCurrentTime <= m_fTrickLoopStartTime)
                 {
-                    m_bTrickCurrentTime = m_bTrickLoopStartTime;
+                    m_fTrickCurrentTime = m_fTrickLoopStartTime;
                     GetComponent<Animation>()[trickAnim].speed = 1f;
                 }
-                else if(GetComponent<Animation>()[trickAnim].speed == 1f && m_bTrickCurrentTime >= m_bTrickLoopStartTime + m_bTrickLoopLength)
+                else if(GetComponent<Animation>()[trickAnim].speed == 1f && m_fTrickCurrentTime >= m_fTrickLoopStartTime + m_fTrickLoopLength)
                 {
-                    m_bTrickCurrentTime = m_bTrickLoopStartTime + m_bTrickLoopLength;
+                    m_fTrickCurrentTime = m_fTrickLoopStartTime + m_fTrickLoopLength;
                     GetComponent<Animation>()[trickAnim].speed = -1f;
                 }
                 

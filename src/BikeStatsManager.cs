@@ -55,13 +55,13 @@ public class BikeStatsManager : MonoBehaviour {
 	/// exhaust and tires.
 	/// </summary>
 	public void OnClickConfirm() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 1, ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 1) + engineTempBuff);
-        ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 2, ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 2) + nitroTempBuff);
-        ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 3, ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 3) + handlingTempBuff);
-        ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 4, ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 4) + exhaustTempBuff);
-        ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 5, ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 5) + tiresTempBuff);
+        ACPrefsManager.SetBikeStat(selectedRider, bike, 1, ACPrefsManager.GetBikeStat(selectedRider, bike, 1) + engineTempBuff);
+        ACPrefsManager.SetBikeStat(selectedRider, bike, 2, ACPrefsManager.GetBikeStat(selectedRider, bike, 2) + nitroTempBuff);
+        ACPrefsManager.SetBikeStat(selectedRider, bike, 3, ACPrefsManager.GetBikeStat(selectedRider, bike, 3) + handlingTempBuff);
+        ACPrefsManager.SetBikeStat(selectedRider, bike, 4, ACPrefsManager.GetBikeStat(selectedRider, bike, 4) + exhaustTempBuff);
+        ACPrefsManager.SetBikeStat(selectedRider, bike, 5, ACPrefsManager.GetBikeStat(selectedRider, bike, 5) + tiresTempBuff);
 		// Clearing tempPoints first makes the reset below clear the buffs without refunding points
 		// already turned into stats.
 		tempPoints = 0;
@@ -72,9 +72,9 @@ public class BikeStatsManager : MonoBehaviour {
 	/// Each click costs 1 bonus buck and is applied only if the balance covers it.
 	/// </summary>
 	public void OnClickEngine() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        int currentStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 1);
+        int currentStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 1);
 		// Base plus stored plus pending must stay below 10, so the total tops out at 10. For
 		// example, base 3, stored 5 and pending 1 makes 9, so one more click is allowed.
 		if (engine + currentStat + engineTempBuff < 10) {
@@ -89,9 +89,9 @@ public class BikeStatsManager : MonoBehaviour {
 	}
 	
 	public void OnClickNitro() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        int currentStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 2);
+        int currentStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 2);
 		if (nitro + currentStat + nitroTempBuff < 10) {
 			int cost = 1;
             if (cost <= ACPrefsManager.GetBonusBucks()) {
@@ -104,9 +104,9 @@ public class BikeStatsManager : MonoBehaviour {
 	}
 
 	public void OnClickHandling() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        int currentStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 3);
+        int currentStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 3);
 		if (handling + currentStat + handlingTempBuff < 10) {
 			int cost = 1;
             if (cost <= ACPrefsManager.GetBonusBucks()) {
@@ -119,9 +119,9 @@ public class BikeStatsManager : MonoBehaviour {
 	}
 
 	public void OnClickExhaust() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        int currentStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 4);
+        int currentStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 4);
 		if (exhaust + currentStat + exhaustTempBuff < 10) {
 			int cost = 1;
             if (cost <= ACPrefsManager.GetBonusBucks()) {
@@ -134,9 +134,9 @@ public class BikeStatsManager : MonoBehaviour {
 	}
 
 	public void OnClickTires() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
-        int currentStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 5);
+        int currentStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 5);
 		if (tires + currentStat + tiresTempBuff < 10) {
 			int cost = 1;
             if (cost <= ACPrefsManager.GetBonusBucks()) {
@@ -153,36 +153,36 @@ public class BikeStatsManager : MonoBehaviour {
 	/// total divided by 10, so a total of 10 fills it (1.0).
 	/// </summary>
 	public void UpdateSliders() {
-        int selectedRiderCarPart = PlayerPrefs.GetInt("selectedRider");
+        int selectedRider = PlayerPrefs.GetInt("selectedRider");
         int bike = 1;
 
-        if (!ACPrefsManager.HasBikeStat(selectedRiderCarPart, bike, 1)) {
-            ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 1, 0);
+        if (!ACPrefsManager.HasBikeStat(selectedRider, bike, 1)) {
+            ACPrefsManager.SetBikeStat(selectedRider, bike, 1, 0);
         }
-        int engineStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 1);
+        int engineStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 1);
 
         engineSlider.sliderValue = (engine + engineStat + engineTempBuff) / 10.0f;
-        if (!ACPrefsManager.HasBikeStat(selectedRiderCarPart, bike, 2)) {
-            ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 2, 0);
+        if (!ACPrefsManager.HasBikeStat(selectedRider, bike, 2)) {
+            ACPrefsManager.SetBikeStat(selectedRider, bike, 2, 0);
         }
-        int nitroStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 2);
+        int nitroStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 2);
 
         nitroSlider.sliderValue = (nitro + nitroStat + nitroTempBuff) / 10.0f;
-        if (!ACPrefsManager.HasBikeStat(selectedRiderCarPart, bike, 3)) {
-            ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 3, 0);
+        if (!ACPrefsManager.HasBikeStat(selectedRider, bike, 3)) {
+            ACPrefsManager.SetBikeStat(selectedRider, bike, 3, 0);
         }
-        int handlingStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 3);
+        int handlingStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 3);
 
         handlingSlider.sliderValue = (handling + handlingStat + handlingTempBuff) / 10.0f;
-        if (!ACPrefsManager.HasBikeStat(selectedRiderCarPart, bike, 4)) {
-            ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 4, 0);
+        if (!ACPrefsManager.HasBikeStat(selectedRider, bike, 4)) {
+            ACPrefsManager.SetBikeStat(selectedRider, bike, 4, 0);
         }
-        int exhaustStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 4);
+        int exhaustStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 4);
         exhaustSlider.sliderValue = (exhaust + exhaustStat + exhaustTempBuff) / 10.0f;
-        if (!ACPrefsManager.HasBikeStat(selectedRiderCarPart, bike, 5)) {
-            ACPrefsManager.SetBikeStat(selectedRiderCarPart, bike, 5, 0);
+        if (!ACPrefsManager.HasBikeStat(selectedRider, bike, 5)) {
+            ACPrefsManager.SetBikeStat(selectedRider, bike, 5, 0);
         }
-        int tiresStat = ACPrefsManager.GetBikeStat(selectedRiderCarPart, bike, 5);
+        int tiresStat = ACPrefsManager.GetBikeStat(selectedRider, bike, 5);
 
         // Sliders include pending buffs, but the b_ totals saved below leave them out, so menus
         // see only confirmed upgrades.
