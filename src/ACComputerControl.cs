@@ -75,10 +75,10 @@ public class ACComputerControl : MonoBehaviour {
 	{
 		if(collision.gameObject.tag == "Enemy")
 		{
-			ACEnemy acc = collision.gameObject.GetComponentInChildren<ACEnemy>();
-			if(acc)
+			ACEnemy enemy = collision.gameObject.GetComponentInChildren<ACEnemy>();
+			if(enemy)
 			{
-				acc.Crash();
+				enemy.Crash();
 			}
 			
 		}		
@@ -86,16 +86,16 @@ public class ACComputerControl : MonoBehaviour {
 	
 	public void OnTriggerEnter(Collider other)
 	{
-		ACStuntTrigger st = other.gameObject.GetComponent<ACStuntTrigger>();
+		ACStuntTrigger stuntTrigger = other.gameObject.GetComponent<ACStuntTrigger>();
 		
-		if(st && enemyScript)
+		if(stuntTrigger && enemyScript)
 		{
 			enemyScript.OnStuntTrigger();
 		}
 		
-		ACRagdollTrigger rt = other.gameObject.GetComponentInChildren<ACRagdollTrigger>();
+		ACRagdollTrigger ragdollTrigger = other.gameObject.GetComponentInChildren<ACRagdollTrigger>();
 		
-		if(rt && rt.IsTrigger && GetSpeed(GetComponent<Rigidbody>()) > rt.MinSpeed)
+		if(ragdollTrigger && ragdollTrigger.IsTrigger && GetSpeed(GetComponent<Rigidbody>()) > ragdollTrigger.MinSpeed)
 		{
 		}
 		
@@ -151,14 +151,14 @@ public class ACComputerControl : MonoBehaviour {
 	public void Start()
 	{
 		// An engine stat of 10 gives 1.3 for top speeds and 1.5 for acceleration.
-		float engine = 1.0f + AllStatsManager.GetEngine()*0.03f;
-		float engine2 = 1.0f + AllStatsManager.GetEngine()*0.05f;
+		float engineSpeed = 1.0f + AllStatsManager.GetEngine()*0.03f;
+		float engineAcceleration = 1.0f + AllStatsManager.GetEngine()*0.05f;
 
-		velAccel *= engine2;
-		waypointMaxSpeedAhead *= engine;
-		waypointMaxSpeedBehind *= engine;
-		waypointAcceleration *= engine2;
-		waypointMaxSpeed *= engine;
+		velAccel *= engineAcceleration;
+		waypointMaxSpeedAhead *= engineSpeed;
+		waypointMaxSpeedBehind *= engineSpeed;
+		waypointAcceleration *= engineAcceleration;
+		waypointMaxSpeed *= engineSpeed;
 		
 		// Lowers the centre of mass to y = -1.5 to make the car less likely to roll.
 		// SetupCenterOfMass below replaces this value whenever a centerOfMass transform is set.
@@ -191,9 +191,9 @@ public class ACComputerControl : MonoBehaviour {
 		
 		// GetComponentsInChildren includes the container itself, so it is skipped. The waypoint
 		// order then follows the hierarchy order.
-		Transform[] ts = waypointContainer.GetComponentsInChildren<Transform>();
+		Transform[] childTransforms = waypointContainer.GetComponentsInChildren<Transform>();
 
-		foreach(Transform t in ts)
+		foreach(Transform t in childTransforms)
 		{
 			if(t != waypointContainer.transform)
 			{
@@ -214,24 +214,24 @@ public class ACComputerControl : MonoBehaviour {
 	{
 		// Hands the scripted speed over to the rigidbody with a 1.2x boost. vel is zeroed so this
 		// runs only once per crash.
-		Vector3 vv = transform.forward * vel * 1.2f;
-		GetComponent<Rigidbody>().velocity = vv;
+		Vector3 crashVelocity = transform.forward * vel * 1.2f;
+		GetComponent<Rigidbody>().velocity = crashVelocity;
 		vel = 0.0f;
 	}
 	
 	public void SetCrashDrag()
 	{
-		float cd = GetComponent<Rigidbody>().drag;
+		float drag = GetComponent<Rigidbody>().drag;
 		
 		// Each frame adds drag in proportion to the current drag, so drag grows geometrically over
 		// about crashDragTime and is capped at 1. A drag of zero never grows.
-		float _deltaTime = Time.deltaTime / crashDragTime;
+		float crashDragStep = Time.deltaTime / crashDragTime;
 		
-		float dragInc = cd * _deltaTime;
+		float dragInc = drag * crashDragStep;
 		
 		//drag = 1.0f cap.
 		
-		GetComponent<Rigidbody>().drag = Mathf.Min(cd + dragInc, 1.0f);
+		GetComponent<Rigidbody>().drag = Mathf.Min(drag + dragInc, 1.0f);
 	}
 	
 	public void Update()
@@ -290,9 +290,9 @@ public class ACComputerControl : MonoBehaviour {
 				SetCrashVel();	
 			}
 			
-			float cd = GetComponent<Rigidbody>().drag;
+			float drag = GetComponent<Rigidbody>().drag;
 			
-			if(cd < 1.0f)
+			if(drag < 1.0f)
 			{
 				SetCrashDrag();
 			}

@@ -178,13 +178,13 @@ public class ACEnemy : MonoBehaviour {
 		if(playerScript == null) {
 			GameObject playerObject = GameObject.FindWithTag("player");
 			if(playerObject != null) {
-				playerScript = GameObject.FindWithTag("player").GetComponent<ACPlayer>();
+				playerScript = playerObject.GetComponent<ACPlayer>();
 			}
 		}
 		if(attackScript == null) {
 			GameObject playerObject = GameObject.FindWithTag("player");
 			if(playerObject != null) {
-				attackScript = GameObject.FindWithTag("player").GetComponentInChildren<ACAttack>();
+				attackScript = playerObject.GetComponentInChildren<ACAttack>();
 			}
 		}
 

@@ -48,13 +48,13 @@ public class MyTestingScript : MonoBehaviour
 
 	void DebugObject_B()
 	{
-		GameObject gameObj = GameObject.FindWithTag ("level control");
-		pauseMenuObject = gameObj.GetComponent< pauseMenu > ();
+		GameObject levelControlObject = GameObject.FindWithTag ("level control");
+		pauseMenuObject = levelControlObject.GetComponent< pauseMenu > ();
 		Debug.Log ( " <b> Testing-Stuff AcCmpCntrl </b> 111 \t pauseMenuObject object : " + pauseMenuObject.name );
 
-		ACComputerControl obj_B = FindObjectOfType(typeof(ACComputerControl)) as ACComputerControl;
-		Debug.Log ( " <b> Testing-Stuff AcCmpCntrl </b> 222_aaa \t    Obj_B object : " + obj_B.gameObject.name );
-		enemyScript = obj_B.gameObject.GetComponentInChildren< ACEnemy >();
+		ACComputerControl computerControl = FindObjectOfType(typeof(ACComputerControl)) as ACComputerControl;
+		Debug.Log ( " <b> Testing-Stuff AcCmpCntrl </b> 222_aaa \t    Obj_B object : " + computerControl.gameObject.name );
+		enemyScript = computerControl.gameObject.GetComponentInChildren< ACEnemy >();
 		Debug.Log ( " <b> Testing-Stuff AcCmpCntrl </b> 222_bbb \t    enemyScript object : " +  enemyScript.name );
 		rankScript = FindObjectOfType(typeof(ranking)) as ranking;
 		Debug.Log ( " <b> Testing-Stuff AcCmpCntrl </b> 333 \t rankScript object : " + rankScript.name);
@@ -62,7 +62,7 @@ public class MyTestingScript : MonoBehaviour
 
 	void DebugObject_C()
 	{
-		pauseMenu pfrmObj = GameObject.FindWithTag ("level control").GetComponent<pauseMenu>();
-		Debug.Log ( " <b> Testing-Stuff AcInpt </b> 111 \t pauseObject_ object : " + pfrmObj.name );
+		pauseMenu pauseObject = GameObject.FindWithTag ("level control").GetComponent<pauseMenu>();
+		Debug.Log ( " <b> Testing-Stuff AcInpt </b> 111 \t pauseObject_ object : " + pauseObject.name );
 	}
 }

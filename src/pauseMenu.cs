@@ -113,7 +113,7 @@ public class pauseMenu : MonoBehaviour
 			}
 		}
 
-		if( !isMuted && Time.timeScale == (0.0f) && !IsGameOver() ) {
+		if( !isMuted && Time.timeScale == 0.0f && !IsGameOver() ) {
 			AudioListener.pause = true;
 			isMuted = true;
 		}			
