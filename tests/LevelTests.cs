@@ -9,7 +9,7 @@ using Xunit;
 public class LevelTests
 {
 	[Fact]
-	public void J13_InputMergesKeysButtonsAndTilt() {
+	public void InputMergesKeysButtonsAndTilt() {
 		Game.StartRace(0f);
 		ACInput input = Hands.Find("Input").GetComponent<ACInput>();
 		Host.SetAxis("Vertical", -0.5f);
@@ -45,7 +45,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J14_TunnelSoundLoopsUntilThePlayerLeaves() {
+	public void TunnelSoundLoopsUntilThePlayerLeaves() {
 		RideToTheTunnel();
 		AudioSource echo = Hands.Find("Tunnel").GetComponent<AudioSource>();
 		Assert.True(Game.RunUntil(() => echo.isPlaying, 3f));
@@ -56,7 +56,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J15_TunnelRoofHidesWhileSomethingIsInside() {
+	public void TunnelRoofHidesWhileSomethingIsInside() {
 		RideToTheTunnel();
 		Renderer[] roof = Hands.Find("Tunnel Roof").GetComponentsInChildren<Renderer>();
 		Assert.Equal(2, roof.Length);
@@ -66,7 +66,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J16_AnimLoopPlaysItsClipsInTurnUntilDeactivated() {
+	public void AnimLoopPlaysItsClipsInTurnUntilDeactivated() {
 		Game.StartRace(0f);
 		GameObject crowd = Hands.Find("Crowd");
 		Animation clips = crowd.GetComponent<Animation>();
@@ -83,7 +83,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J17_GlowFacesTheCameraOnlyWhileVisible() {
+	public void GlowFacesTheCameraOnlyWhileVisible() {
 		Game.StartRace(0f);
 		Transform glow = Hands.Find("Fuel Cell Glow").transform;
 		Transform cam = Camera.main.transform;
@@ -101,7 +101,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J18_HoldingRResetsTheCar() {
+	public void HoldingRResetsTheCar() {
 		Game.StartRace(0f);
 		Transform car = Hands.Find("Parked Car").transform;
 		Host.SetKey("r", true);
@@ -111,7 +111,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J19_ShadowCameraPassReachesTheCharacterShadow() {
+	public void ShadowCameraPassReachesTheCharacterShadow() {
 		Game.StartRace(0f);
 		CharacterShadow shadow = Game.Rider.GetComponent<CharacterShadow>();
 		int passes = shadow.shadowPasses;
@@ -121,7 +121,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J20_ChildMeshesCombineIntoOne() {
+	public void ChildMeshesCombineIntoOne() {
 		Game.StartRace(0f);
 		GameObject buildings = Hands.Find("Buildings");
 		Mesh combined = buildings.GetComponent<MeshFilter>().mesh;
@@ -135,7 +135,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J21_TestingScriptLogsTheLevelEveryFiveSeconds() {
+	public void TestingScriptLogsTheLevelEveryFiveSeconds() {
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
@@ -152,7 +152,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J22_StaticFlagIsOffAtLevelStart() {
+	public void StaticFlagIsOffAtLevelStart() {
 		Hands.StartGame();
 		staticscript.goStatic = true;
 		Hands.Click(GameObject.Find("Play Button"));
@@ -161,7 +161,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J23_OpponentRenamesTheCubeItPasses() {
+	public void OpponentRenamesTheCubeItPasses() {
 		Game.StartRace(0f);
 		Assert.True(Game.RunUntil(() => Hands.Find("Cube1") != null, 50f));
 		Assert.Null(Hands.Find("Cube"));

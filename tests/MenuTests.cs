@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The menu's jobs, the saved progress and the store.
+/// What the menu does, the saved progress and the store.
 /// </summary>
 public class MenuTests
 {
@@ -17,7 +17,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J24_SavedProgressIsScrambledAndReadBack() {
+	public void SavedProgressIsScrambledAndReadBack() {
 		Hands.StartGame();
 		ACPrefsManager.SetScore(100);
 		ACPrefsManager.SetScore(1, 2450);
@@ -41,7 +41,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J25_UpgradesSpendBucksAndConfirmedOnesSpeedUpOpponents() {
+	public void UpgradesSpendBucksAndConfirmedOnesSpeedUpOpponents() {
 		Hands.StartGame();
 		ACPrefsManager.SetBonusBucks(2);
 		GameObject upgrade = OpenUpgrades();
@@ -63,7 +63,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J26_LevelSelectSwapsScreensAndShowsEachBest() {
+	public void LevelSelectSwapsScreensAndShowsEachBest() {
 		Hands.StartGame();
 		ACPrefsManager.SetScore(2, 1234);
 		GameObject first = Hands.Find("Level 1 Screen"), second = Hands.Find("Level 2 Screen");
@@ -80,7 +80,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J27_BonusBucksScreenHidesTheMenuBehindItAndRestoresIt() {
+	public void BonusBucksScreenHidesTheMenuBehindItAndRestoresIt() {
 		Hands.StartGame();
 		ACPrefsManager.SetBonusBucks(3);
 		Hands.Run(0.1f);
@@ -97,7 +97,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J27_MenuButtonsResizeHideAdsAndStayOnThisStore() {
+	public void MenuButtonsResizeHideAdsAndStayOnThisStore() {
 		Hands.StartGame();
 		GameObject unlock = Hands.Find("Unlock Button");
 		Vector3 size = unlock.transform.localScale;
@@ -114,7 +114,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J28_FullVersionIsUnpaidUntilTheStoreTakesThePayment() {
+	public void FullVersionIsUnpaidUntilTheStoreTakesThePayment() {
 		Hands.StartGame();
 		string sku = Globals.GetSkus()[0];
 		Assert.Equal("rsfreloadedfullversion.google", sku);
@@ -131,7 +131,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J29_BannerOnPauseAndEndScreensInterstitialUnlessOwned() {
+	public void BannerOnPauseAndEndScreensInterstitialUnlessOwned() {
 		Game.StartRace(0f);
 		Assert.False(Advertisement.Banner.isShowing);
 		Hands.Tap(Game.Button("Pause"));
@@ -156,7 +156,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J30_MenuIsSceneZeroAndPlayLoadsTheSelectedLevel() {
+	public void MenuIsSceneZeroAndPlayLoadsTheSelectedLevel() {
 		Hands.StartGame();
 		Assert.Equal("Menu", Application.loadedLevelName);
 		LevelManager.SelectLevel(2, Hands.Find("Level 1 Screen"));

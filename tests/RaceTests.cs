@@ -4,12 +4,12 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// The race level's jobs, each from its start as the game starts it.
+/// What the race level does, each from its start as the game starts it.
 /// </summary>
 public class RaceTests
 {
 	[Fact]
-	public void J1_WaypointsInOrderScoreCheckpointsAndRank() {
+	public void WaypointsInOrderScoreCheckpointsAndRank() {
 		Game.StartRace(26f);
 		Assert.True(Game.RunUntil(() => Game.Rank.GetCheckpoints() == 1, 5f));
 		Assert.Equal("SCORE " + Game.Rank.GetPlayerScore(), Game.Label("Score"));
@@ -21,7 +21,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J2_ThreeLapsWinTheRace() {
+	public void ThreeLapsWinTheRace() {
 		Game.StartRace(26f);
 		Assert.True(Game.RunUntil(() => Game.Menu.IsGameOver(), 120f));
 		Assert.True(Hands.Find("Final Checkpoint Effect").activeSelf);
@@ -42,7 +42,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J3_TimerRunningOutEndsTheGame() {
+	public void TimerRunningOutEndsTheGame() {
 		Game.StartRace(0f);
 		Assert.True(Game.RunUntil(() => Game.Menu.IsGameOver(), 61f));
 		Hands.Run(5.1f);
@@ -58,7 +58,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J4_TutorialOpensThePauseMenuOnceAndPauseStopsTime() {
+	public void TutorialOpensThePauseMenuOnceAndPauseStopsTime() {
 		Hands.StartGame();
 		Hands.Click(GameObject.Find("Play Button"));
 		Hands.Run(0.1f);
@@ -86,7 +86,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J5_AttackHitsTheEnemyBesideThePlayer() {
+	public void AttackHitsTheEnemyBesideThePlayer() {
 		Game.StartRace(30f, true);
 		Game.Rider.invincible = true;
 		GameObject enemy = Game.EnemyAlongside();
@@ -113,7 +113,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J6_TricksScoreAndFillTheBonusBar() {
+	public void TricksScoreAndFillTheBonusBar() {
 		Game.StartRace(26f);
 		Assert.True(Game.RunUntil(() => Game.Rank.GetCheckpoints() == 1, 5f));
 		int score = Game.Rank.GetPlayerScore();
@@ -134,7 +134,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J7_EnemyHitsKnockTheRiderOffAndItRespawns() {
+	public void EnemyHitsKnockTheRiderOffAndItRespawns() {
 		Game.StartRace(30f, true);
 		Assert.True(Game.RunUntil(() => Game.Slider("Health Bar") < 1f, 20f));
 		Assert.True(Game.RunUntil(() => Game.Label("Lives") == "2", 30f));
@@ -151,7 +151,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J7b_AFastBodyCrashesTheRiderWhoStandsUpAgain() {
+	public void AFastBodyCrashesTheRiderWhoStandsUpAgain() {
 		Game.StartRace(0f, true);
 		Game.Rider.setHealth(1);
 		foreach( float speed in new float[] { 20f, 40f } ) {
@@ -171,7 +171,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J8_NitroPickupAndPress() {
+	public void NitroPickupAndPress() {
 		Game.StartRace(26f);
 		ACInputButton nitro = Game.Button("Nitro Button");
 		Assert.True(Game.RunUntil(() => nitro.gameObject.activeSelf, 10f));
@@ -190,7 +190,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J9_ItemsHealAddALifeAndMakeInvincibleThenComeBack() {
+	public void ItemsHealAddALifeAndMakeInvincibleThenComeBack() {
 		Game.StartRace(26f);
 		GameObject heart = Hands.Find("Heart");
 		Assert.True(Game.RunUntil(() => (heart.transform.position - Game.Player.transform.position).magnitude < 20f, 15f));
@@ -210,7 +210,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J10_OpponentsRideTheWaypointsAndCountInTheRank() {
+	public void OpponentsRideTheWaypointsAndCountInTheRank() {
 		Game.StartRace(26f);
 		Hands.Run(10f);
 		foreach( ACComputerControl opponent in Game.Rank.opponents ) {
@@ -222,7 +222,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J10_CarTriggerStartsTheParkedCar() {
+	public void CarTriggerStartsTheParkedCar() {
 		Game.StartRace(26f);
 		GameObject car = Hands.Find("Parked Car");
 		Vector3 parked = car.transform.position;
@@ -232,7 +232,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J11_EnemyRiderStuntsAtAStuntTrigger() {
+	public void EnemyRiderStuntsAtAStuntTrigger() {
 		Game.StartRace(0f);
 		Animation rider = Game.Opponent.GetComponentInChildren<ACEnemy>().GetComponent<Animation>();
 		Assert.True(Game.RunUntil(() => rider.IsPlaying("wheelie"), 40f));
@@ -240,7 +240,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J12_PedestrianWalksItsPathAndFallsWhenHit() {
+	public void PedestrianWalksItsPathAndFallsWhenHit() {
 		Game.StartRace(0f);
 		GameObject pedestrian = Hands.Find("Pedestrian");
 		Assert.True(Game.RunUntil(() => pedestrian.transform.position.z > 15f, 30f));

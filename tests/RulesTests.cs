@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The rules, branches and error paths that the jobs rest on, through the race and menu scenes.
+/// The rules, branches and error paths that the game rests on, through the race and menu scenes.
 /// </summary>
 public class RulesTests
 {

@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The slips found by following the jobs, each seen to give a wrong result before its mend.
+/// Faults that once gave a wrong result, each test failing with the old code.
 /// </summary>
-public class SlipTests
+public class RegressionTests
 {
 	[Fact]
 	public void PlayerLapCountsTheLastWaypointOfEveryLap() {

@@ -3,9 +3,10 @@ using Xunit;
 
 /// <summary>
 /// What reaches the scripts only through ACPlayer: ground contact, the camera inputs and the
-/// ragdoll trigger. The triggers of J1, J7, J8, J9, J10 and J14 are in their jobs' tests.
+/// ragdoll trigger. Its other triggers (waypoints, items, nitro, car and audio triggers) are tested
+/// where they are used.
 /// </summary>
-public class JoinTests
+public class ACPlayerTests
 {
 	[Fact]
 	public void LandingAfterAJumpBouncesTheBodyAndWobblesTheRider() {
